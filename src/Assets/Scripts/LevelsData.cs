@@ -76,8 +76,8 @@ public class Level
 			if(value.targetSeconds < playerBest.targetSeconds || playerBest.targetSeconds < 0f)
 				playerBest.targetSeconds = value.targetSeconds;
 
-			PlayerPrefs.SetInt("L_" + id + "_D", value.targetDeaths);
-			PlayerPrefs.SetFloat("L_" + id + "_T", value.targetSeconds);
+			PlayerPrefs.SetInt("L_" + id + "_D", playerBest.targetDeaths);
+			PlayerPrefs.SetFloat("L_" + id + "_T", playerBest.targetSeconds);
 
 			Debug.Log("Saving score: " + value.targetDeaths + ", " + value.targetSeconds + " LVL: " + id);
 			PlayerPrefs.Save();

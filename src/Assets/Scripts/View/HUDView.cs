@@ -277,11 +277,13 @@ public class HUDView : MonoBehaviour
 	
 	public void HideCheckpointSwitchButtons()
 	{
+		checkpointSwitchButtons.SetActive(false);
 	}
 	
 	
 	public void ShowCheckpointSwitchButtons()
 	{
+		checkpointSwitchButtons.SetActive(true);
 	}
 
 	public void Update() {

@@ -1,0 +1,4 @@
+public interface IRestoreable
+{
+	void Restore();
+}

@@ -1,0 +1,8 @@
+public enum MenuScreen
+{
+	NONE,
+	MAIN,
+	SETTINGS,
+	CREDITS,
+	CHAPTERS
+}

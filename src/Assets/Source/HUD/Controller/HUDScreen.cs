@@ -1,0 +1,9 @@
+public enum HUDScreen
+{
+	NONE,
+	HUD,
+	PAUSE,
+	SETTINGS,
+	SUMMARY,
+	DEAD_SCREEN
+}

@@ -1,0 +1,6 @@
+public enum ActivatorAction
+{
+	ACTIVATE,
+	DEACTIVATE,
+	REVERT
+}

@@ -1,0 +1,7 @@
+public interface IActivator
+{
+	void Activate();
+	void UnableToActivate();
+	void Deactivate();
+	void Revert();
+}

@@ -1,0 +1,6 @@
+public enum LeverState
+{
+	NEUTRAL,
+	LEFT,
+	RIGHT
+}
