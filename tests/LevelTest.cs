@@ -1,0 +1,58 @@
+using System;
+using UnityEngine;
+
+// A level scene as the game's levels hold their pieces: Stella (her camera, her hand and the RestoreManager)
+// and what the test builds with the example's helpers; contacts are reported as Unity reports them.
+public abstract class LevelTest : GameTest
+{
+	protected Player player;
+
+	protected Collider Stella { get { return player.Model.GetComponent<Collider>(); } }
+
+	protected void Open(Action build)
+	{
+		Scenes.Register();
+		Host.AddScene("Test", () =>
+		{
+			player = Scenes.Stella();
+			build();
+		});
+		Host.Open("Test");
+		Host.Step(0.6f);
+	}
+
+	protected static GameObject Make(string name, float x = 0, float y = 0, int layer = 0, GameObject parent = null)
+	{
+		return Scenes.Make(name, parent, x, y, layer);
+	}
+
+	protected static T Add<T>(GameObject go, params object[] fields) where T : Component, new()
+	{
+		return Scenes.Add<T>(go, fields);
+	}
+
+	// A body with a solid (or trigger) box collider.
+	protected static GameObject Body(string name, float x = 0, float y = 0, int layer = 0, bool trigger = false)
+	{
+		GameObject go = Make(name, x, y, layer);
+		Scenes.Box(go, trigger);
+		Add<Rigidbody>(go);
+		return go;
+	}
+
+	protected static void Touch(Component trigger, Component other, bool enter = true)
+	{
+		Host.Trigger(trigger.GetComponent<Collider>(), other.GetComponent<Collider>(), enter);
+	}
+
+	protected static void Hit(Component target, Component other, float speed)
+	{
+		Vector3 direction = (target.transform.position - other.transform.position).normalized;
+		Host.Collide(target.GetComponent<Collider>(), other.GetComponent<Collider>(), -direction * speed, target.transform.position, -direction);
+	}
+
+	protected static LayerMask Layer(int layer)
+	{
+		return 1 << layer;
+	}
+}
