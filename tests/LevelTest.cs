@@ -55,4 +55,34 @@ public abstract class LevelTest : GameTest
 	{
 		return 1 << layer;
 	}
+
+	protected static readonly Activator[] None = new Activator[0];
+
+	protected static bool Playing(Component component) { return component.GetComponent<ParticleSystem>().isPlaying; }
+
+	// Particles that an activator switches: the plainest activator to watch.
+	protected static ParticlesActivator Sparks(string name)
+	{
+		GameObject sparks = Make(name);
+		Add<ParticleSystem>(sparks);
+		return Add<ParticlesActivator>(sparks);
+	}
+
+	// A force button the player presses.
+	protected static ForceButton Button(string name, params object[] fields)
+	{
+		GameObject pad = Make(name, 0, 1);
+		Scenes.Box(pad, true);
+		ForceButton button = Add<ForceButton>(pad, "moveableTransform", Make(name + "Cap", 0, 0, 0, pad).transform,
+			"toActivate", None, "toDeactivate", None, "toRestore", None, "activationLayers", Layer(LayersDefined.PLAYER));
+		return Host.Set(button, fields);
+	}
+
+	// Presses the (activated) button with the player falling on it.
+	protected void Press(ForceButton button)
+	{
+		button.Activate();
+		player.BaseRigidbody.velocity = new Vector3(0, -3, 0);
+		Touch(button, Stella);
+	}
 }

@@ -5,15 +5,6 @@ using Xunit;
 // Jobs 24 and 25: moving things and physics objects.
 public class MovingPhysicsTests : LevelTest
 {
-	static bool Playing(Component component) { return component.GetComponent<ParticleSystem>().isPlaying; }
-
-	static ParticlesActivator Sparks(string name)
-	{
-		GameObject sparks = Make(name);
-		Add<ParticleSystem>(sparks);
-		return Add<ParticlesActivator>(sparks);
-	}
-
 	[Fact]
 	public void MovementActivatorEasesThereAndBackUnlessOneWay()
 	{

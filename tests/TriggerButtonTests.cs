@@ -4,20 +4,11 @@ using Xunit;
 // Jobs 22 and 23: trigger volumes and buttons.
 public class TriggerButtonTests : LevelTest
 {
-	static readonly Activator[] None = new Activator[0];
-
 	static ActivatorsTriggerVolume Zone(string name, ActivatorAction action, params Activator[] activators)
 	{
 		GameObject zone = Make(name);
 		Scenes.Box(zone, true);
 		return Add<ActivatorsTriggerVolume>(zone, "activators", activators, "action", action, "activationLayers", Layer(LayersDefined.PLAYER));
-	}
-
-	static ParticlesActivator Sparks(string name)
-	{
-		GameObject sparks = Make(name);
-		Add<ParticleSystem>(sparks);
-		return Add<ParticlesActivator>(sparks);
 	}
 
 	[Fact]
@@ -120,15 +111,6 @@ public class TriggerButtonTests : LevelTest
 		Assert.Equal(player.BaseTransform, player.MainCamera.Target);
 		Assert.Equal(10, player.MainCamera.Properties.FollowRate);
 		Assert.False(ball.collider.enabled);
-	}
-
-	ForceButton Button(string name, params object[] fields)
-	{
-		GameObject pad = Make(name, 0, 1);
-		Scenes.Box(pad, true);
-		ForceButton button = Add<ForceButton>(pad, "moveableTransform", Make(name + "Cap", 0, 0, 0, pad).transform,
-			"toActivate", None, "toDeactivate", None, "toRestore", None, "activationLayers", Layer(LayersDefined.PLAYER));
-		return Host.Set(button, fields);
 	}
 
 	[Fact]
