@@ -7,6 +7,8 @@ using UnityEngine;
 
 public static class Commands
 {
+	static Vector3? playerSeenAt;
+
 	public static void Run(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -21,6 +23,13 @@ public static class Commands
 		catch (Exception exception) when (exception is FormatException || exception is IndexOutOfRangeException || exception is ArgumentException)
 		{
 			Console.WriteLine(exception.Message);
+		}
+		// Where Stella stands on the screen, when she has moved.
+		GameObject player = GameObject.Find("Player");
+		if (player != null && player.transform.position != playerSeenAt)
+		{
+			playerSeenAt = player.transform.position;
+			Console.WriteLine("[player] at " + playerSeenAt);
 		}
 	}
 

@@ -59,7 +59,7 @@ public class GameFlowTests : GameTest
 	{
 		PlayerPrefs.SetFloat("Volume", 0.2f);
 		PlayerPrefs.SetFloat("Brightness", 0.7f);
-		Program.Start();
+		Assert.Contains("[tween] MainMenu group 10", Output(Program.Start));
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.Equal(0.2f, GameManager.Instance.Volume);
 		Assert.Equal(0.7f, GameManager.Instance.Brightness);
@@ -133,7 +133,7 @@ public class GameFlowTests : GameTest
 		Program.Start();
 		Run("click GUI ShowChapters", "click GUI PlayCurrentLevel", "wait 0.2");
 		Assert.Equal("Menu", Application.loadedLevelName);
-		Run("wait 1.5");
+		Assert.Contains("[tween] HudScreen group 10", Run("wait 1.5"));
 		Assert.Equal("Level2", Application.loadedLevelName);
 		Assert.Equal(HUDScreen.HUD, Hud);
 		float seconds = GameManager.Instance.ScoreManager.GetScore().targetSeconds;
@@ -273,6 +273,9 @@ public class GameFlowTests : GameTest
 		Run("hit Enemy Player 2", "click HUD Restart", "touch LevelEnd Player");
 		Assert.Equal(HUDScreen.SUMMARY, Hud);
 		Assert.Equal("REPORTING SCORE", GameManager.logmessage);
+		float seconds = GameManager.Instance.ScoreManager.GetScore().targetSeconds;
+		Run("wait 1");
+		Assert.Equal(seconds, GameManager.Instance.ScoreManager.GetScore().targetSeconds);
 		Assert.Equal("1", Find<UILabel>("Deaths").text);
 		Assert.Equal("LaurHalfTransparent", Find<UISprite>("DeathsLaur").spriteName);
 		Assert.True(GameManager.Instance.LevelsData.GetLevel(1).Unlocked);

@@ -126,11 +126,17 @@ public class MovingPhysicsTests : LevelTest
 	[Fact]
 	public void SequenceObjectRotatesThroughItsElementsAndLoops()
 	{
-		SequenceObject windmill = null;
-		Open(() => windmill = Add<SequenceObject>(Make("Windmill"), "rotationSpeed", 10f, "elements", new SequenceElement[] {
-			new RotateSequenceElement { RotationAngle = new Vector3(0, 0, 90) },
-			new RotateSequenceElement { RotationAngle = new Vector3(0, 0, 180) } }));
+		SequenceObject windmill = null, still = null;
+		Open(() =>
+		{
+			windmill = Add<SequenceObject>(Make("Windmill"), "rotationSpeed", 10f, "elements", new SequenceElement[] {
+				new RotateSequenceElement { RotationAngle = new Vector3(0, 0, 90) },
+				new RotateSequenceElement { RotationAngle = new Vector3(0, 0, 180) } });
+			still = Add<SequenceObject>(Make("Still"), "elements", new SequenceElement[0]);
+		});
+		still.Activate();
 		Host.Step(1);
+		Assert.Equal(0, still.transform.eulerAngles.z);
 		Assert.Equal(0, windmill.transform.eulerAngles.z);
 		windmill.Activate();
 		Host.Step(0.5f);

@@ -1,6 +1,6 @@
 // Stand-in for NGUI, the UI package (global namespace, as NGUI has it): the widgets the game uses. It draws
-// nothing; it shows the screen as text: a label's new text, a sprite's new name and each played tween group
-// are printed with the object's name. NGUI can't be had here: see README, "Stand-ins".
+// nothing; it shows the screen as text: a label's new text, a sprite's new name, a slider's new value and each
+// played tween group are printed with the object's name. NGUI can't be had here: see README, "Stand-ins".
 using System;
 using UnityEngine;
 
@@ -43,7 +43,17 @@ public class UISprite : UIWidget
 
 public class UISlider : MonoBehaviour
 {
-	public float value = 1;
+	[SerializeField] float position = 1;
+
+	public float value
+	{
+		get { return position; }
+		set
+		{
+			position = value;
+			Console.WriteLine("[slider] " + name + ": " + value);
+		}
+	}
 }
 
 public class UIPanel : MonoBehaviour
