@@ -47,7 +47,7 @@ public static class Scenes
 	}
 
 	// A screen that shows with its tween group 10 and hides with group 9.
-	static GameObject Screen(string name, GameObject parent)
+	static GameObject Tweened(string name, GameObject parent)
 	{
 		GameObject screen = Make(name, parent);
 		Add<TweenPosition>(screen, "tweenGroup", 10, "duration", 0.3f);
@@ -89,8 +89,8 @@ public static class Scenes
 		Add<AudioSource>(Make("Music"), "clip", Clip("MenuTheme", 60), "loop", true);
 		Add<TweenAnimation>(Add<MeshRenderer>(Make("Title")).gameObject,
 			"curve", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)), "startDelay", 1f, "duration", 1f);
-		GameObject main = Screen("MainMenu", gui), settings = Screen("Settings", gui), credits = Screen("Credits", gui);
-		GameObject chapters = Screen("Chapters", gui);
+		GameObject main = Tweened("MainMenu", gui), settings = Tweened("Settings", gui), credits = Tweened("Credits", gui);
+		GameObject chapters = Tweened("Chapters", gui);
 		UISprite background = Sprite("Background", chapters);
 		UIScrollView scroll = Add<UIScrollView>(Make("LevelScroll", chapters));
 		GameObject dotsRow = Make("Dots", chapters, 0, -270);
@@ -113,8 +113,7 @@ public static class Scenes
 		Add<GUIModel>(gui);
 		GUIView guiView = Add<GUIView>(gui, "mainMenu", main, "settings", settings, "credits", credits, "chapters", chapters,
 			"brightnessSlider", Slider("Brightness", settings), "volumeSlider", Slider("Volume", settings),
-			"playLevelTween", playTween, "chaptersTween", chapters, "dotsTween", dotsRow, "playLevelButton", Add<UIButton>(playButton),
-			"levelScroll", scroll, "cv", chapterView, "dotsTweenPosition", Add<TweenPosition>(dotsRow, "tweenGroup", 1),
+			"playLevelTween", playTween, "playLevelButton", Add<UIButton>(playButton), "levelScroll", scroll, "cv", chapterView,
 			"buttonTweenColor", Add<TweenColor>(playButton));
 		play.onFinished = guiView.PlayCurrentLevelNow;
 		Add<GUIController>(gui, "chapterView", chapterView);
@@ -199,7 +198,7 @@ public static class Scenes
 
 		GameObject popup = Make("QuitPopup");
 		Add<UIPanel>(popup, "enabled", false);
-		Add<QuitToMenuPopup>(popup, "mainTween", Screen("QuitTween", popup));
+		Add<QuitToMenuPopup>(popup, "mainTween", Tweened("QuitTween", popup));
 	}
 
 	// Stella with her camera and her hand (the PickupController), and the RestoreManager that puts things back.
@@ -227,8 +226,8 @@ public static class Scenes
 	static HUDView Hud(Player player, CheckpointSwitcher switcher)
 	{
 		GameObject hud = Make("HUD");
-		GameObject hudScreen = Screen("HudScreen", hud), pause = Screen("PauseScreen", hud), settings = Screen("SettingsScreen", hud);
-		GameObject dead = Screen("DeadScreen", hud), summary = Screen("SummaryScreen", hud);
+		GameObject hudScreen = Tweened("HudScreen", hud), pause = Tweened("PauseScreen", hud), settings = Tweened("SettingsScreen", hud);
+		GameObject dead = Tweened("DeadScreen", hud), summary = Tweened("SummaryScreen", hud);
 		GameObject[] shares = Enumerable.Range(1, Levels).Select(i => Make("Share" + i, summary)).ToArray();
 		SummaryView summaryView = Add<SummaryView>(summary, "deathsLabel", Label("Deaths", summary), "timeLabel", Label("Time", summary),
 			"deathsLaurSprite", Sprite("DeathsLaur", summary), "timeLaurSprite", Sprite("TimeLaur", summary),
@@ -237,7 +236,7 @@ public static class Scenes
 		GameObject timer = Make("Timer", hudScreen);
 		UILabel timerLabel = Label("TimerLabel", timer);
 		timer.SetActive(false);
-		GameObject hintButton = Screen("HintButton", hudScreen), hint = Screen("Hint1", hudScreen);
+		GameObject hintButton = Tweened("HintButton", hudScreen), hint = Tweened("Hint1", hudScreen);
 		Make("HintButtonImage", hintButton);
 		Make("HintImage", hint);
 		Add<HUDModel>(hud);

@@ -90,7 +90,6 @@ public abstract class UITweener : MonoBehaviour
 	public void Play()
 	{
 		factor = 0;
-		enabled = true;
 	}
 
 	void Update()

@@ -129,8 +129,6 @@ namespace UnityEngine
 	{
 		public GameObject gameObject;
 		public Transform transform;
-		public Collider collider;
-		public Rigidbody rigidbody;
 		public Vector3 relativeVelocity;
 		public ContactPoint[] contacts;
 
@@ -140,8 +138,6 @@ namespace UnityEngine
 			Rigidbody body = other.attachedRigidbody;
 			return new Collision
 			{
-				collider = other,
-				rigidbody = body,
 				gameObject = body != null ? body.gameObject : other.gameObject,
 				transform = body != null ? body.transform : other.transform,
 				relativeVelocity = relativeVelocity,
