@@ -44,14 +44,23 @@ public static class Commands
 				Drag(new Vector3(Number(words[1]), Number(words[2])), new Vector3(Number(words[3]), Number(words[4])));
 				return true;
 			case "click":
-				Find(words[1]).SendMessage(words[2], words.Length > 3 ? (object)Number(words[3]) : null);
+				// A tap on the button that calls this, when there is one (the Play button calls GUI's PlayCurrentLevel).
+				GameObject clicked = Find(words[1]);
+				UIButton button = UnityEngine.Object.FindObjectsOfType<UIButton>().FirstOrDefault(b =>
+					b.onClick != null && b.onClick.Method.Name == words[2] && ((Component)b.onClick.Target).gameObject == clicked);
+				if (button != null)
+					button.SendMessage("OnClick");
+				else
+					clicked.SendMessage(words[2], words.Length > 3 ? (object)Number(words[3]) : null);
 				break;
 			case "slide":
 				Find(words[1]).GetComponent<UISlider>().value = Number(words[2]);
 				break;
 			case "scroll":
+				// NGUI's scroll view stays within its content: from its first child to its last one.
 				Transform view = Find(words[1]).transform;
-				view.localPosition = new Vector3(Number(words[2]), view.localPosition.y, view.localPosition.z);
+				float[] content = Enumerable.Range(0, view.childCount).Select(i => -view.GetChild(i).localPosition.x).ToArray();
+				view.localPosition = new Vector3(Mathf.Clamp(Number(words[2]), content.Min(), content.Max()), view.localPosition.y, view.localPosition.z);
 				break;
 			case "touch":
 			case "leave":

@@ -108,14 +108,16 @@ public static class Scenes
 		ChapterView chapterView = Add<ChapterView>(chapters, "levels", views, "dots", dots, "scrollView", scroll,
 			"playButtonCollider", Box(playButton, false), "playButtonSprite", Add<UISprite>(playButton),
 			"mainBackground", background, "chapterSwitchSound", Clip("PageSwitch"));
+		UIButton playLevelButton = Add<UIButton>(playButton);
 		GameObject playTween = Make("PlayLevelTween", chapters);
 		TweenPosition play = Add<TweenPosition>(playTween, "duration", 0.5f);
 		Add<GUIModel>(gui);
 		GUIView guiView = Add<GUIView>(gui, "mainMenu", main, "settings", settings, "credits", credits, "chapters", chapters,
 			"brightnessSlider", Slider("Brightness", settings), "volumeSlider", Slider("Volume", settings),
-			"playLevelTween", playTween, "playLevelButton", Add<UIButton>(playButton), "levelScroll", scroll, "cv", chapterView,
+			"playLevelTween", playTween, "playLevelButton", playLevelButton, "levelScroll", scroll, "cv", chapterView,
 			"buttonTweenColor", Add<TweenColor>(playButton));
 		play.onFinished = guiView.PlayCurrentLevelNow;
+		playLevelButton.onClick = guiView.PlayCurrentLevel;
 		Add<GUIController>(gui, "chapterView", chapterView);
 	}
 

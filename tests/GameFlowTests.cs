@@ -122,6 +122,8 @@ public class GameFlowTests : GameTest
 		Assert.Equal(1, Find<UISprite>("Dot3").color.a);
 		Assert.Equal(0.5f, Find<UISprite>("Dot2").color.a);
 		Assert.Equal(GameManager.Instance.LevelsData.GetLevel(2).BackgroundColor.r, Find<UISprite>("Background").color.r, 3);
+		Assert.Contains("[button] PlayButton takes no tap", Run("click GUI PlayCurrentLevel", "wait 1.5"));
+		Assert.Equal("Menu", Application.loadedLevelName);
 		Run("scroll LevelScroll 0");
 		Assert.True(Find<Collider>("PlayButton").enabled);
 	}
@@ -303,7 +305,9 @@ public class GameFlowTests : GameTest
 		Assert.NotNull(GameObject.Find("Chapter3"));
 		Assert.Null(GameObject.Find("Chapter4"));
 		Assert.Null(GameObject.Find("Dot4"));
-		Run("click GUI ShowChapters", "click GUI PlayCurrentLevel", "wait 1.5");
+		Run("click GUI ShowChapters", "scroll LevelScroll -1800");
+		Assert.Equal(2, GUIController.Instance.CurrentLevel);
+		Run("click GUI PlayCurrentLevel", "wait 1.5");
 		Assert.Equal("Level3", Application.loadedLevelName);
 		Run("touch LevelEnd Player", "click HUD NextLevel", "wait 1");
 		Assert.Equal(MenuScreen.CREDITS, Menu);

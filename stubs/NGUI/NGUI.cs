@@ -60,8 +60,19 @@ public class UIPanel : MonoBehaviour
 {
 }
 
+// A tap (the message OnClick) calls onClick, unless the button is disabled or its collider is off: NGUI sends a
+// tap only to an enabled collider.
 public class UIButton : MonoBehaviour
 {
+	public Action onClick;
+
+	void OnClick()
+	{
+		if (enabled && collider != null && collider.enabled)
+			onClick();
+		else
+			Console.WriteLine("[button] " + name + " takes no tap");
+	}
 }
 
 public class UIScrollView : MonoBehaviour

@@ -1,7 +1,7 @@
 public interface IActivator
 {
-	void Activate();
-	void UnableToActivate();
-	void Deactivate();
-	void Revert();
+    void Activate();
+    void UnableToActivate();
+    void Deactivate();
+    void Revert();
 }
