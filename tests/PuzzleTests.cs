@@ -27,29 +27,47 @@ public class PuzzleTests : LevelTest
 		return Add<Mirror>(mirror, "ray", ray.transform, "rayRenderer", Add<MeshRenderer>(ray), "wheelSound", Scenes.Clip("Squeak"));
 	}
 
+	// A lamp under the first of two mirrors that hand its beam on to the eye above the second.
+	LightSource Lamp(out Mirror first, out Mirror second)
+	{
+		GameObject beam = Make("Beam", 0, 0, 0, Make("Lamp", 10, 0));
+		LightSource lamp = Add<LightSource>(beam.transform.parent.gameObject, "ray", beam.transform, "rayRenderer", Add<MeshRenderer>(beam));
+		first = MirrorAt("Mirror1", 10, 5);
+		second = MirrorAt("Mirror2", 15, 5);
+		return lamp;
+	}
+
+	static LightActivator Eye(string name, float x, float y, Activator door, bool enabled = true)
+	{
+		GameObject eye = Make(name, x, y, 19);
+		Scenes.Box(eye, false).enabled = enabled;
+		return Add<LightActivator>(eye, "toActivate", new Activator[] { door });
+	}
+
+	static void Light(params Activator[] activators)
+	{
+		foreach (Activator activator in activators)
+			activator.Activate();
+		Host.Step(0.7f);
+	}
+
 	[Fact]
 	public void LightReflectsThroughTheMirrorsToItsActivatorAndRevertsWhenItLeaves()
 	{
 		LightSource lamp = null;
 		Mirror first = null, second = null;
 		MovementActivator door = null;
+		LightActivator eye = null;
 		Collider wall = null;
 		Open(() =>
 		{
-			GameObject beam = Make("Beam", 0, 0, 0, Make("Lamp", 10, 0));
-			lamp = Add<LightSource>(beam.transform.parent.gameObject, "ray", beam.transform, "rayRenderer", Add<MeshRenderer>(beam));
-			first = MirrorAt("Mirror1", 10, 5);
-			second = MirrorAt("Mirror2", 15, 5);
+			lamp = Lamp(out first, out second);
 			door = Door("Door");
-			GameObject eye = Make("Eye", 15, 10, 19);
-			Scenes.Box(eye, false);
-			Add<LightActivator>(eye, "toActivate", new Activator[] { door });
+			eye = Host.Set(Eye("Eye", 15, 10, door), "isSingleActivate", true);
+			Button("Switch", "toRestore", new Activator[] { eye });
 			wall = Host.Set(Scenes.Box(Make("Wall", 10, 3.5f, LayersDefined.COLLISION), false), "enabled", false);
 		});
-		lamp.Activate();
-		first.Activate();
-		second.Activate();
-		Host.Step(0.7f);
+		Light(lamp, first, second);
 		Assert.Equal(5, door.transform.position.y, 3);
 		Assert.True(second.GetComponentInChildren<MeshRenderer>().enabled);
 
@@ -57,6 +75,86 @@ public class PuzzleTests : LevelTest
 		Host.Step(0.7f);
 		Assert.Equal(0, door.transform.position.y, 3);
 		Assert.False(second.GetComponentInChildren<MeshRenderer>().enabled);
+
+		// A single-activate eye opens once, and again after the level is restored.
+		wall.enabled = false;
+		Host.Step(0.7f);
+		Assert.Equal(0, door.transform.position.y, 3);
+		RestoreManager.Instance.RestoreObjects();
+		Light(lamp, first, second);
+		Assert.Equal(5, door.transform.position.y, 3);
+	}
+
+	[Fact]
+	public void TheBeamTurnsOffTheMirrorsAndEyesItLeaves()
+	{
+		LightSource lamp = null;
+		Mirror first = null, second = null, third = null, fourth = null;
+		MovementActivator[] doors = new MovementActivator[6];
+		LightActivator far = null, near = null, under = null, lower = null;
+		Open(() =>
+		{
+			lamp = Lamp(out first, out second);
+			third = MirrorAt("Mirror3", 5, 5);
+			fourth = MirrorAt("Mirror4", 10, 4);
+			fourth.collider.enabled = false;
+			for (int i = 0; i < 6; i++)
+				doors[i] = Door("Door" + i);
+			Eye("Eye", 15, 10, doors[0]);
+			far = Eye("Far", 20, 5, doors[1]);
+			near = Eye("Near", 18, 5, doors[2], false);
+			under = Eye("Under", 10, 3.5f, doors[3], false);
+			Eye("Down", 5, 0, doors[4]);
+			lower = Eye("Lower", 10, 2.5f, doors[5], false);
+		});
+		Func<int, float> door = i => doors[i].transform.position.y;
+		Action<Component, bool> turn = (target, on) => { target.collider.enabled = on; Host.Step(0.7f); };
+		Light(lamp, first, second, third, fourth);
+		Assert.Equal(5, door(0), 3);
+
+		// The first mirror turns its beam from the second mirror to the third one, then past it onto nothing.
+		first.transform.rotation = Quaternion.Euler(0, 0, 135);
+		Host.Step(0.7f);
+		Assert.Equal(5, door(4), 3);
+		Assert.Equal(0, door(0), 3);
+		turn(third, false);
+		Assert.Equal(0, door(4), 3);
+
+		// Back to the second mirror, then past it onto an eye, onto a nearer eye, and onto nothing.
+		first.transform.rotation = Quaternion.Euler(0, 0, 45);
+		Host.Step(0.7f);
+		turn(second, false);
+		Assert.Equal(0, door(0), 3);
+		Assert.Equal(5, door(1), 3);
+		turn(near, true);
+		Assert.Equal(0, door(1), 3);
+		Assert.Equal(5, door(2), 3);
+		far.collider.enabled = false;
+		turn(near, false);
+		Assert.Equal(0, door(2), 3);
+
+		// The lamp's own beam from the first mirror to a lower one, back, onto an eye, a lower eye and nothing.
+		turn(near, true);
+		turn(fourth, true);
+		Assert.Equal(0, door(2), 3);
+		turn(fourth, false);
+		turn(under, true);
+		Assert.Equal(5, door(3), 3);
+		Assert.Equal(0, door(2), 3);
+		turn(lower, true);
+		Assert.Equal(5, door(5), 3);
+		Assert.Equal(0, door(3), 3);
+		first.collider.enabled = false;
+		under.collider.enabled = false;
+		turn(lower, false);
+		Assert.Equal(0, door(5), 3);
+
+		// The lit first mirror's beam, and what it lights, go out when the lamp's beam leaves it.
+		turn(first, true);
+		Assert.Equal(5, door(2), 3);
+		turn(first, false);
+		Assert.False(first.GetComponentInChildren<MeshRenderer>().enabled);
+		Assert.Equal(0, door(2), 3);
 	}
 
 	[Fact]
@@ -144,6 +242,20 @@ public class PuzzleTests : LevelTest
 		Host.Step(2.3f);
 		Assert.True(Swinging(0));
 		Assert.False(Swinging(2));
+		Host.Step(1);
+		Assert.Equal(0, doors.transform.position.y, 3);
+	}
+
+	[Fact]
+	public void RestoringTheCradleBeforeItsDoorsOpenKeepsThemShut()
+	{
+		MovementActivator doors;
+		NewtonPendulumSet set = Cradle(-10, out doors);
+		Host.Step(1);
+		RestoreManager.Instance.RestoreObjects();
+		set.Activate();
+		Host.Step(2);
+		Assert.Equal(0, doors.transform.position.y, 3);
 	}
 
 	[Fact]
@@ -317,7 +429,7 @@ public class PuzzleTests : LevelTest
 
 		fuse.transform.rotation = Quaternion.Euler(0, 0, 100);
 		fuse.Activate();
-		Host.Step(0.1f);
+		Host.Step(0.4f);
 		Assert.Equal(90, fuse.transform.eulerAngles.z, 2);
 		Assert.True(fuse.IsActive);
 		Assert.True(lever.WheelEnabled);
@@ -330,6 +442,11 @@ public class PuzzleTests : LevelTest
 		Assert.True(lever.rigidbody.angularVelocity.z < 0);
 		Host.Step(2.1f);
 		Assert.Equal(29, spark.position.z);
+
+		// Released near zero, the fuse turns to the nearest quarter and snaps there.
+		fuse.transform.rotation = Quaternion.Euler(0, 0, 21);
+		Host.Step(1.5f);
+		Assert.Equal(0, fuse.transform.eulerAngles.z, 2);
 	}
 
 	ScaleItem Weight(string name, int weight)
@@ -456,6 +573,9 @@ public class PuzzleTests : LevelTest
 		Host.Step(1.1f);
 		Assert.True(Playing(door));
 		Assert.False(button.enabled);
+		door.Deactivate();
+		Host.Step(1.1f);
+		Assert.False(Playing(door));
 	}
 
 	[Fact]

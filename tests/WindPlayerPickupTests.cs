@@ -130,9 +130,12 @@ public class WindPlayerPickupTests : LevelTest
 		Assert.False(PickupController.instance.HavePickable);
 
 		Take(ball);
+		Transform released = null;
+		PickupController.instance.OnPickableReleased += pickable => released = pickable;
 		player.BaseTransform.rotation = Quaternion.Euler(0, 0, 180);
 		Host.Step();
 		Assert.False(PickupController.instance.HavePickable);
+		Assert.Equal(ball.transform, released);
 	}
 
 	[Fact]

@@ -72,6 +72,7 @@ public class LightActivator : Activator, IRestoreable
 		base.Restore ();
 		
 		isActive = false;
+		isDONE = false;
 		
 		for (int _i = 0; _i < toActivate.Length; _i++)
 		{

@@ -19,7 +19,7 @@ public class LightSource : Activator, IRestoreable
 	private LightActivator lightActivator;
 	#endregion
 	
-	private readonly int lightMask = 0x40700; // Layers 8, 9, 10 and 18
+	private readonly int lightMask = 0xC0700; // Layers 8, 9, 10, 18 and 19
 	#endregion
 
 	#region methods
@@ -30,7 +30,12 @@ public class LightSource : Activator, IRestoreable
 			rayRenderer.enabled = true;
 			if(hitInfo.collider.gameObject.layer == 18)
 			{
+				Mirror _previousMirror = lastMirror;
 				lastMirror = hitInfo.collider.GetComponentInParent<Mirror>();
+				if(_previousMirror != null && _previousMirror != lastMirror)
+				{
+					_previousMirror.DeactivateReflection();
+				}
 
 				if(lastMirror != null)
 				{
@@ -44,7 +49,17 @@ public class LightSource : Activator, IRestoreable
 			}
 			else if(hitInfo.collider.gameObject.layer == 19)
 			{
+				if(lastMirror != null)
+				{
+					lastMirror.DeactivateReflection();
+				}
+
+				LightActivator _previousActivator = lightActivator;
 				lightActivator = hitInfo.collider.GetComponentInParent<LightActivator>();
+				if(_previousActivator != null && _previousActivator != lightActivator)
+				{
+					_previousActivator.Deactivate();
+				}
 				if(lightActivator != null)
 				{
 					lightActivator.Activate();
@@ -71,6 +86,16 @@ public class LightSource : Activator, IRestoreable
 		else
 		{
 			rayRenderer.enabled = false;
+
+			if(lastMirror != null)
+			{
+				lastMirror.DeactivateReflection();
+			}
+
+			if(lightActivator != null)
+			{
+				lightActivator.Deactivate();
+			}
 		}
 	}
 

@@ -140,6 +140,7 @@ public class PickupController : ATriggerVolume
 					dropTransform = pickableTransform;
 					player.BaseRigidbody.mass = 1;
 					havePickable = false;
+					NotifyPickableReleased();
 					dropPickable = true;
 					soundPlayed = false;
 					pointToPickable = true;

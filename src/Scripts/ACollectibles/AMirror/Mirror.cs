@@ -163,11 +163,16 @@ public class Mirror : ACollisionVolume, IRestoreable {
 			rayRenderer.enabled = true;
 
 			if (hitInfo.collider.gameObject.layer == 18) {
+				Mirror _previousMirror = lastMirror;
 				lastMirror = hitInfo.collider.GetComponentInParent<Mirror>();
 
 				//Mirror is reflecting on itself, prevent cyclic deactivation between mirrors.
 				if (lastMirror == this || lastMirror == incomingReflectionMirror) {
 					lastMirror = null;
+				}
+
+				if (_previousMirror != null && _previousMirror != lastMirror) {
+					_previousMirror.DeactivateReflection();
 				}
 
 				if (lastMirror != null) {
@@ -180,7 +185,16 @@ public class Mirror : ACollisionVolume, IRestoreable {
 				}
 			}
 			else if (hitInfo.collider.gameObject.layer == 19) {
+				if (lastMirror != null) {
+					lastMirror.DeactivateReflection();
+					lastMirror = null;
+				}
+
+				LightActivator _previousActivator = lightActivator;
 				lightActivator = hitInfo.collider.GetComponentInParent<LightActivator>();
+				if (_previousActivator != null && _previousActivator != lightActivator) {
+					_previousActivator.Revert();
+				}
 
 				if (lightActivator != null) {
 					lightActivator.Activate();
@@ -201,6 +215,15 @@ public class Mirror : ACollisionVolume, IRestoreable {
 		}
 		else {
 			rayRenderer.enabled = false;
+
+			if (lastMirror != null) {
+				lastMirror.DeactivateReflection();
+				lastMirror = null;
+			}
+			if (lightActivator != null) {
+				lightActivator.Revert();
+				lightActivator = null;
+			}
 		}
 
 		ray.transform.position = reflectionPoint + ray.transform.up * length / 2;

@@ -70,6 +70,7 @@ public class NewtonPendulumSet : Activator, IRestoreable
 		if (timeForDoors > 0 && timeForDoors <= Time.time)
 		{
 			doors.Activate();
+			timeForDoors = 0;
 		}
 	}
 
@@ -219,6 +220,7 @@ public class NewtonPendulumSet : Activator, IRestoreable
 		isValid = false;
 		startTimer = 0;
 		lastDir = 0;
+		timeForDoors = 0;
 	}
 
 	/// <summary>

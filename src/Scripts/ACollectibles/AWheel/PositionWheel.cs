@@ -75,7 +75,7 @@ public class PositionWheel : ACollisionVolume, IRestoreable {
 		#endregion
 
 		if (!isColliding) {
-			if (Mathf.Abs(Mathf.FloorToInt(angle / 90) * 90 - 90) > 5) {
+			if (Mathf.Abs(Mathf.Round(angle / 90) * 90 - angle) > 5) {
 				float angle90 = Mathf.Round(angle / 90) * 90;
 				float dir = angle90 > angle ? 1 : -1;
 				baseTransform.Rotate(new Vector3(0, 0, Time.deltaTime * 20 * dir), Space.Self);

@@ -10,6 +10,7 @@ public class FourBirdsActivator : Activator
     ForceButton[] buttons;    
 
     float timer;
+    bool isDone;
 
     protected override void Initialize()
     {
@@ -40,9 +41,10 @@ public class FourBirdsActivator : Activator
 
     protected void CheckBirds()
     {
-        if (birds[0].value == 2 && birds[1].value == 0 && birds[2].value == 0 && birds[3].value == 2)
+        if (!isDone && birds[0].value == 2 && birds[1].value == 0 && birds[2].value == 0 && birds[3].value == 2)
         {
             Debug.Log("GO!");
+            isDone = true;
             foreach (var item in buttons)
             {
                 item.enabled = false;
@@ -72,6 +74,7 @@ public class FourBirdsActivator : Activator
     public override void Restore()
     {
         base.Restore();
+        isDone = false;
         Deactivate();
     }
 }
