@@ -206,6 +206,9 @@ public class GameFlowTests : GameTest
 		Assert.Null(GameObject.Find("Timer"));
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(HUDScreen.HUD, Hud);
+		Run("click HUD Pause");
+		Assert.Equal(0, Time.timeScale);
+		Assert.Equal(HUDScreen.PAUSE, Hud);
 	}
 
 	[Fact]

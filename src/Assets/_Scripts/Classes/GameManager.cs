@@ -217,6 +217,7 @@ public class GameManager : MonoBehaviour
 
     void RestartHandler()
     {
+        paused = false;
         Time.timeScale = 1;
         dynamicAdjusting = false;
         cachedAudios = null;
