@@ -1,123 +1,128 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
-[RequireComponent(typeof(GUIView))]
-[RequireComponent(typeof(GUIModel))]
-public class GUIController : MonoBehaviour
+public class ChapterView : MonoBehaviour 
 {
-	static private GUIController instance;
-
-	GUIModel model;
-	GUIView view;
-
 	[SerializeField]
-	ChapterView chapterView;
-
-	public static GUIController Instance
-	{
-		get { return instance; }
-	}
+	List<LevelView> levels;
+	[SerializeField]
+	List<UISprite> dots;
+	[SerializeField]
+	UIScrollView scrollView;
+	[SerializeField]
+	Collider playButtonCollider;
+	[SerializeField]
+	UISprite playButtonSprite;
+	[SerializeField]
+	UISprite mainBackground;
+	[SerializeField]
+	AudioClip chapterSwitchSound;
 
 	public int CurrentLevel
 	{
 		get
 		{
-			return chapterView.CurrentLevel;
+			return currentLevel;
 		}
 	}
 
-	public GUIView View
-	{
-		get { return view; }
-	}
+	int currentLevel = 0;
+	int bestUnlocked = 0;
 
-	void Awake()
-	{
-		if(instance != null)
-		{
-			Destroy(this.gameObject);
-		}
-		else
-		{
-			instance = this;
+	LevelsData data;
 
-			view = GetComponent<GUIView>();
-			model = GetComponent<GUIModel>();
-		}
-	}
-	
-	void Start()
+	public void SetData(LevelsData _data, int showLevel = 0, bool justbegan = false)
 	{
-		if(GameManager.Instance.LastLevel < 0 || GameManager.Instance.ShowMainMenu == true)
+		if(GameManager.Instance.IsTrial == true)
 		{
-			model.CurrentMenu = MenuScreen.MAIN;
-			GameManager.Instance.ShowMainMenu = false;
-		}
-		else if(GameManager.Instance.IsTrial == true && GameManager.Instance.LastLevel + 1 == GameManager.Instance.MaxLevelsForTrial)
-		{
-			model.CurrentMenu = MenuScreen.CREDITS;
-		}
-		else
-		{
-			model.CurrentMenu = MenuScreen.CHAPTERS;
+			for(int i = GameManager.Instance.MaxLevelsForTrial; i < levels.Count; i++)
+				Destroy(levels[i].gameObject);
+			levels.RemoveRange(GameManager.Instance.MaxLevelsForTrial, levels.Count - GameManager.Instance.MaxLevelsForTrial);
+			
+			for(int i = GameManager.Instance.MaxLevelsForTrial; i < dots.Count; i++)
+				Destroy(dots[i].gameObject);
+			dots.RemoveRange(GameManager.Instance.MaxLevelsForTrial, dots.Count - GameManager.Instance.MaxLevelsForTrial);
+			
+			dots[0].transform.parent.localPosition = new Vector3(-Mathf.FloorToInt(dots.Count / 2) * 50, -270, 0);
 		}
 
-		chapterView.SetData(GameManager.Instance.LevelsData, GameManager.Instance.LastLevel + 1, GameManager.Instance.JustBegan);
-		if(GameManager.Instance.JustBegan == true)
-			GameManager.Instance.JustBegan = false;
+		currentLevel = showLevel;
+		data = _data;
+		bestUnlocked = _data.GetBestUnlockedLevel();
+		Debug.Log("Best unlocked: " + bestUnlocked);
+		if(currentLevel > bestUnlocked || justbegan == true)
+			currentLevel = bestUnlocked;
+
+
+		if(currentLevel >= levels.Count)
+			currentLevel = Mathf.Clamp(currentLevel, 0, levels.Count - 1);
+		if(bestUnlocked >= levels.Count)
+			bestUnlocked = Mathf.Clamp(bestUnlocked, 0, levels.Count - 1);
+
+		
+		for(int i = 0; i < levels.Count; i++)
+			levels[i].SetLevel(_data.GetLevel(i));
+		
+		dots[currentLevel].color = Color.white;
+
+		StartCoroutine(LerpBackgroundColor(data.GetLevel(currentLevel).BackgroundColor));
+
+		levels[currentLevel].SendMessage("OnClick");
 	}
 
-	public void AddOnPlayCurrentLevelHandler(Action handler)
+	void Update()
 	{
-		view.OnPlayCurrentLevel += handler;
+		int _tempLevel = (int)Mathf.Abs(Mathf.Floor(scrollView.transform.localPosition.x - 200) / 600);
+		if(_tempLevel != currentLevel)
+		{
+			if(Time.realtimeSinceStartup > 2)
+				NGUITools.PlaySound(chapterSwitchSound, GameManager.Instance.Volume);
+			currentLevel = _tempLevel;
+			
+			if(currentLevel <= bestUnlocked)
+				SetUnlocked();
+			else
+				SetLocked();
+			
+			for(int i = 0; i < dots.Count; i++)
+			{
+				if(currentLevel == i)
+					dots[i].color = Color.white;
+				else
+					dots[i].color = new Color(1, 1, 1, 0.5f);
+			}
+			StopAllCoroutines();
+			if(data.GetLevel(currentLevel) != null)
+				StartCoroutine(LerpBackgroundColor(data.GetLevel(currentLevel).BackgroundColor));
+		}
 	}
-	public void RemoveOnPlayCurrentLevelHandler(Action handler)
+
+	IEnumerator LerpBackgroundColor(Color _target)
 	{
-		view.OnPlayCurrentLevel -= handler;
+		Color _current = mainBackground.color;
+		float timer = 0;
+
+		while(timer <= 1)
+		{
+			mainBackground.color = Color.Lerp(_current, _target, timer);
+
+			timer += Time.deltaTime * 2f;
+			yield return null;
+		}
+
+		mainBackground.color = _target;
 	}
-	
-	public void AddOnVolumeChangeHandler(Action<float> handler)
+
+	void SetUnlocked()
 	{
-		view.OnVolumeChanged += handler;
+		playButtonCollider.enabled = true;
+		playButtonSprite.alpha = 1f;
 	}
-	public void RemoveOnVolumeChangeHandler(Action<float> handler)
+	void SetLocked()
 	{
-		view.OnVolumeChanged -= handler;
-	}
-	
-	public void AddOnBrightnessChangeHandler(Action<float> handler)
-	{
-		view.OnBrightnessChanged += handler;
-	}
-	public void RemoveOnBrightnessChangeHandler(Action<float> handler)
-	{
-		view.OnBrightnessChanged -= handler;
-	}
-	
-	public void AddOnTwitterSelectedHandler(Action handler)
-	{
-		view.OnTwitterSelected += handler;
-	}
-	public void RemoveOnTwitterSelectedHandler(Action handler)
-	{
-		view.OnTwitterSelected -= handler;
-	}
-	
-	public void AddOnFacebookSelectedHandler(Action handler)
-	{
-		view.OnFacebookSelected += handler;
-	}
-	public void RemoveOnFacebookSelectedHandler(Action handler)
-	{
-		view.OnFacebookSelected -= handler;
-	}
-	
-	public void AddOnGCSelectedHandler(Action handler)
-	{
-		view.OnGameCenterSelected += handler;
-	}
-	public void RemoveOnGCSelectedHandler(Action handler)
-	{
-		view.OnGameCenterSelected -= handler;
+		playButtonCollider.enabled = false;
+		playButtonSprite.alpha = 0.5f;
 	}
 }

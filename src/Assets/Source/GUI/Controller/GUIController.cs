@@ -1,128 +1,123 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class ChapterView : MonoBehaviour 
+[RequireComponent(typeof(GUIView))]
+[RequireComponent(typeof(GUIModel))]
+public class GUIController : MonoBehaviour
 {
+	static private GUIController instance;
+
+	GUIModel model;
+	GUIView view;
+
 	[SerializeField]
-	List<LevelView> levels;
-	[SerializeField]
-	List<UISprite> dots;
-	[SerializeField]
-	UIScrollView scrollView;
-	[SerializeField]
-	Collider playButtonCollider;
-	[SerializeField]
-	UISprite playButtonSprite;
-	[SerializeField]
-	UISprite mainBackground;
-	[SerializeField]
-	AudioClip chapterSwitchSound;
+	ChapterView chapterView;
+
+	public static GUIController Instance
+	{
+		get { return instance; }
+	}
 
 	public int CurrentLevel
 	{
 		get
 		{
-			return currentLevel;
+			return chapterView.CurrentLevel;
 		}
 	}
 
-	int currentLevel = 0;
-	int bestUnlocked = 0;
-
-	LevelsData data;
-
-	public void SetData(LevelsData _data, int showLevel = 0, bool justbegan = false)
+	public GUIView View
 	{
-		if(GameManager.Instance.IsTrial == true)
+		get { return view; }
+	}
+
+	void Awake()
+	{
+		if(instance != null)
 		{
-			for(int i = GameManager.Instance.MaxLevelsForTrial; i < levels.Count; i++)
-				Destroy(levels[i].gameObject);
-			levels.RemoveRange(GameManager.Instance.MaxLevelsForTrial, levels.Count - GameManager.Instance.MaxLevelsForTrial);
-			
-			for(int i = GameManager.Instance.MaxLevelsForTrial; i < dots.Count; i++)
-				Destroy(dots[i].gameObject);
-			dots.RemoveRange(GameManager.Instance.MaxLevelsForTrial, dots.Count - GameManager.Instance.MaxLevelsForTrial);
-			
-			dots[0].transform.parent.localPosition = new Vector3(-Mathf.FloorToInt(dots.Count / 2) * 50, -270, 0);
+			Destroy(this.gameObject);
 		}
-
-		currentLevel = showLevel;
-		data = _data;
-		bestUnlocked = _data.GetBestUnlockedLevel();
-		Debug.Log("Best unlocked: " + bestUnlocked);
-		if(currentLevel > bestUnlocked || justbegan == true)
-			currentLevel = bestUnlocked;
-
-
-		if(currentLevel >= levels.Count)
-			currentLevel = Mathf.Clamp(currentLevel, 0, levels.Count - 1);
-		if(bestUnlocked >= levels.Count)
-			bestUnlocked = Mathf.Clamp(bestUnlocked, 0, levels.Count - 1);
-
-		
-		for(int i = 0; i < levels.Count; i++)
-			levels[i].SetLevel(_data.GetLevel(i));
-		
-		dots[currentLevel].color = Color.white;
-
-		StartCoroutine(LerpBackgroundColor(data.GetLevel(currentLevel).BackgroundColor));
-
-		levels[currentLevel].SendMessage("OnClick");
-	}
-
-	void Update()
-	{
-		int _tempLevel = (int)Mathf.Abs(Mathf.Floor(scrollView.transform.localPosition.x - 200) / 600);
-		if(_tempLevel != currentLevel)
+		else
 		{
-			if(Time.realtimeSinceStartup > 2)
-				NGUITools.PlaySound(chapterSwitchSound, GameManager.Instance.Volume);
-			currentLevel = _tempLevel;
-			
-			if(currentLevel <= bestUnlocked)
-				SetUnlocked();
-			else
-				SetLocked();
-			
-			for(int i = 0; i < dots.Count; i++)
-			{
-				if(currentLevel == i)
-					dots[i].color = Color.white;
-				else
-					dots[i].color = new Color(1, 1, 1, 0.5f);
-			}
-			StopAllCoroutines();
-			if(data.GetLevel(currentLevel) != null)
-				StartCoroutine(LerpBackgroundColor(data.GetLevel(currentLevel).BackgroundColor));
+			instance = this;
+
+			view = GetComponent<GUIView>();
+			model = GetComponent<GUIModel>();
 		}
 	}
-
-	IEnumerator LerpBackgroundColor(Color _target)
+	
+	void Start()
 	{
-		Color _current = mainBackground.color;
-		float timer = 0;
-
-		while(timer <= 1)
+		if(GameManager.Instance.LastLevel < 0 || GameManager.Instance.ShowMainMenu == true)
 		{
-			mainBackground.color = Color.Lerp(_current, _target, timer);
-
-			timer += Time.deltaTime * 2f;
-			yield return null;
+			model.CurrentMenu = MenuScreen.MAIN;
+			GameManager.Instance.ShowMainMenu = false;
+		}
+		else if(GameManager.Instance.IsTrial == true && GameManager.Instance.LastLevel + 1 == GameManager.Instance.MaxLevelsForTrial)
+		{
+			model.CurrentMenu = MenuScreen.CREDITS;
+		}
+		else
+		{
+			model.CurrentMenu = MenuScreen.CHAPTERS;
 		}
 
-		mainBackground.color = _target;
+		chapterView.SetData(GameManager.Instance.LevelsData, GameManager.Instance.LastLevel + 1, GameManager.Instance.JustBegan);
+		if(GameManager.Instance.JustBegan == true)
+			GameManager.Instance.JustBegan = false;
 	}
 
-	void SetUnlocked()
+	public void AddOnPlayCurrentLevelHandler(Action handler)
 	{
-		playButtonCollider.enabled = true;
-		playButtonSprite.alpha = 1f;
+		view.OnPlayCurrentLevel += handler;
 	}
-	void SetLocked()
+	public void RemoveOnPlayCurrentLevelHandler(Action handler)
 	{
-		playButtonCollider.enabled = false;
-		playButtonSprite.alpha = 0.5f;
+		view.OnPlayCurrentLevel -= handler;
+	}
+	
+	public void AddOnVolumeChangeHandler(Action<float> handler)
+	{
+		view.OnVolumeChanged += handler;
+	}
+	public void RemoveOnVolumeChangeHandler(Action<float> handler)
+	{
+		view.OnVolumeChanged -= handler;
+	}
+	
+	public void AddOnBrightnessChangeHandler(Action<float> handler)
+	{
+		view.OnBrightnessChanged += handler;
+	}
+	public void RemoveOnBrightnessChangeHandler(Action<float> handler)
+	{
+		view.OnBrightnessChanged -= handler;
+	}
+	
+	public void AddOnTwitterSelectedHandler(Action handler)
+	{
+		view.OnTwitterSelected += handler;
+	}
+	public void RemoveOnTwitterSelectedHandler(Action handler)
+	{
+		view.OnTwitterSelected -= handler;
+	}
+	
+	public void AddOnFacebookSelectedHandler(Action handler)
+	{
+		view.OnFacebookSelected += handler;
+	}
+	public void RemoveOnFacebookSelectedHandler(Action handler)
+	{
+		view.OnFacebookSelected -= handler;
+	}
+	
+	public void AddOnGCSelectedHandler(Action handler)
+	{
+		view.OnGameCenterSelected += handler;
+	}
+	public void RemoveOnGCSelectedHandler(Action handler)
+	{
+		view.OnGameCenterSelected -= handler;
 	}
 }
