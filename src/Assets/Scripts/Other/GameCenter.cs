@@ -41,11 +41,6 @@ public class GameCenterWrapper{
 	
 	public static void ReportScore(long score, int leaderboardId, System.Action<bool> OnCompleted = null)
 	{
-	}
-
-
-	public static void ReportSffcore(long score, int leaderboard,System.Action<bool> OnCompleted = null)
-	{
 		string[] Leaderboards = { "YOUR_LEADERBOARD_ID_1",
 			"YOUR_LEADERBOARD_ID_2",
 			"YOUR_LEADERBOARD_ID_3",

@@ -15,7 +15,7 @@ public class LevelsData : MonoBehaviour
 		}
 	}
 
-	public void Initailize()
+	public void Initialize()
 	{
 		for(int i = 0; i < levels.Length; i++)
 		{

@@ -118,7 +118,7 @@ public class GameManager : MonoBehaviour
         scoreManager.Stop();
 
         Debug.Log("StellaLevel" + (levelPlayed + 1));
-        GameCenterWrapper.ReportSffcore((long)(score.targetSeconds * 100) + (60000 * 6) * score.targetDeaths, (levelPlayed + 1));
+        GameCenterWrapper.ReportScore((long)(score.targetSeconds * 100) + (60000 * 6) * score.targetDeaths, (levelPlayed + 1));
         GameCenterWrapper.ReportAchievement((levelPlayed + 1), 100f);
 
 
@@ -147,7 +147,7 @@ public class GameManager : MonoBehaviour
         brightness = PlayerPrefs.GetFloat("Brightness", 0.5f);
         #endregion        
 
-        levelsData.Initailize();
+        levelsData.Initialize();
 
         GameCenterWrapper.Authenticate();
     }
