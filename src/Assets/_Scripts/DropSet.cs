@@ -97,14 +97,14 @@ public class DropSet : Activator
 
 	private void DropNext()
 	{
-		int _helper = (currentId + 1) % objects.Count;
+		int _nextId = (currentId + 1) % objects.Count;
 
-		if(!objects[_helper].obj.activeSelf)
+		if(!objects[_nextId].obj.activeSelf)
 		{
-			currentId = _helper;
-			objects[_helper].timer = 0;
-			objects[_helper].obj.SetActive(true);
-			objects[_helper].obj.transform.position = startPosition;
+			currentId = _nextId;
+			objects[_nextId].timer = 0;
+			objects[_nextId].obj.SetActive(true);
+			objects[_nextId].obj.transform.position = startPosition;
 		}
 	}
 	#endregion

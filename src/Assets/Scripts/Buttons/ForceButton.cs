@@ -93,13 +93,13 @@ public class ForceButton : AButton {
             restoreToPreviousState = true;
         }
 		if (needsRestoring){
-            float tmp = 3f;
+            float restoreDistance = 3f;
             if (restoreFast)
             {
-                tmp = 1.5f;
+                restoreDistance = 1.5f;
             }
 			if (needsRestoring && playerCollider != null){
-				if ((playerCollider.position - baseTransform.position).magnitude>tmp) {
+				if ((playerCollider.position - baseTransform.position).magnitude>restoreDistance) {
                     Debug.Log("NEEDS RESTORING NOW!!!");
 					needsRestoring=false;
 					targetTimer = 0;

@@ -121,19 +121,19 @@ public class NewtonPendulumSet : Activator, IRestoreable
 		{
 			if (_dir > 0)
 			{
-				int sub3 = 0;
+				int pendulumIndex = 0;
 				for (int j = 0; j < pendulums.Length; j++)
 				{
 					if (pendulums[j] == _pendulum)
 					{
-						sub3 = j;
+						pendulumIndex = j;
 						break;
 					}
 				}
 
-				if (sub3 < pendulums.Length - 1)
+				if (pendulumIndex < pendulums.Length - 1)
 				{
-					for (int j = sub3; j < pendulums.Length; j++)
+					for (int j = pendulumIndex; j < pendulums.Length; j++)
 					{
 						if (Mathf.Abs(_pendulum.transform.localPosition.y - pendulums[j].transform.localPosition.y) > 1) break;
 
@@ -143,19 +143,19 @@ public class NewtonPendulumSet : Activator, IRestoreable
 			}
 			else if (_dir < 0)
 			{
-				int sub2 = 0;
+				int pendulumIndex = 0;
 				for (int j = 0; j < pendulums.Length; j++)
 				{
 					if (pendulums[j] == _pendulum)
 					{
-						sub2 = j;
+						pendulumIndex = j;
 						break;
 					}
 				}
 
-				if (sub2 > 0)
+				if (pendulumIndex > 0)
 				{
-					for (int j = sub2; j >= 0; j--)
+					for (int j = pendulumIndex; j >= 0; j--)
 					{
 						if (Mathf.Abs(_pendulum.transform.localPosition.y - pendulums[j].transform.localPosition.y) > 1) break;
 						currentPendulum = pendulums[j];

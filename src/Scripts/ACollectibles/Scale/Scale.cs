@@ -46,22 +46,22 @@ public class Scale : Activator, IRestoreable {
 	/// Fixeds the update.
 	/// </summary>
 	private void FixedUpdate() {
-		float wT1 = 0;
-		float wT2 = 0;
+		float leftWeight = 0;
+		float rightWeight = 0;
 		for (int i = 0; i < leftScaleButton.ScaleItems.Count; i++) {
-			wT1 += leftScaleButton.ScaleItems[i].weight;
+			leftWeight += leftScaleButton.ScaleItems[i].weight;
 		}
 		for (int i = 0; i < rightScaleButton.ScaleItems.Count; i++) {
-			wT2 += rightScaleButton.ScaleItems[i].weight;
+			rightWeight += rightScaleButton.ScaleItems[i].weight;
 		}
 
-		float w = wT2 - wT1;
-		if (w == 0) {
+		float weightDifference = rightWeight - leftWeight;
+		if (weightDifference == 0) {
 			targetScale = 0.5f;
 		}
 		else {
-			targetScale = Mathf.Lerp(0, 0.5f, Mathf.Abs(w) / totalWeight);
-			targetScale = w > 0 ? 0.5f + targetScale : 0.5f - targetScale;
+			targetScale = Mathf.Lerp(0, 0.5f, Mathf.Abs(weightDifference) / totalWeight);
+			targetScale = weightDifference > 0 ? 0.5f + targetScale : 0.5f - targetScale;
 		}
 
 		if (scaleTimer > targetScale + 0.025f) {
@@ -77,15 +77,15 @@ public class Scale : Activator, IRestoreable {
 		leftInterpolatedObject.InterpolatedValue = 1 - scaleTimer;
 		rightInterpolatedObject.InterpolatedValue = scaleTimer;
 
-		if (lastMiddleWeight > w + 0.1f) {
+		if (lastMiddleWeight > weightDifference + 0.1f) {
 			lastMiddleWeight -= Time.fixedDeltaTime * 10;
 		}
-		else if (lastMiddleWeight < w - 0.1f) {
+		else if (lastMiddleWeight < weightDifference - 0.1f) {
 			lastMiddleWeight += Time.fixedDeltaTime * 10;
 		}
 
 		if (!isActivated) {
-			if (w == targetWeight || w == -7) {
+			if (weightDifference == targetWeight || weightDifference == -7) {
 				isActivated = true;
 				for (int i = 0; i < objectsToActivate.Length; i++) {
 					if (objectsToActivate[i] != null) {
