@@ -35,7 +35,7 @@ public class WeightButton : AButton {
 		
 		if (!pickables.Contains(_collider.transform)){
 			pickables.Add(_collider.transform);
-			targetTimer = (float)pickables.Count/(float)requiredPickables;
+			targetTimer = (float)pickables.Count/requiredPickables;
 			DropSound ds=_collider.GetComponent<DropSound>();
 			if(ds!=null){
 				ds.PlayDropSound();
@@ -54,14 +54,14 @@ public class WeightButton : AButton {
 		{
 			pickables.Remove(_collider.transform);
 		
-			targetTimer = (float)pickables.Count/(float)requiredPickables;
+			targetTimer = (float)pickables.Count/requiredPickables;
 	    }
 	}
 
     public override void Restore()
     {
 		pickables.Clear();
-        targetTimer = (float)pickables.Count / (float)requiredPickables;
+        targetTimer = (float)pickables.Count / requiredPickables;
         base.Restore();
     }
 }

@@ -47,7 +47,7 @@ public class DeviceSizeDetector : MonoBehaviour
 	void Start ()
 	{
 		Debug.Log ("INIT DEVICE CHECK");
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		DetectSize();
 	}
 

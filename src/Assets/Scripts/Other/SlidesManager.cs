@@ -134,7 +134,7 @@ public class SlidesManager : MonoBehaviour
 
 	void Awake()
 	{
-		float r = (float)Screen.width / (float)Screen.height;
+		float r = (float)Screen.width / Screen.height;
 		Debug.Log(" Ratio = " + r);
 		if(Mathf.Abs(r-1.77f) < 0.1f)
 		{

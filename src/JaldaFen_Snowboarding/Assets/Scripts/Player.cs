@@ -199,11 +199,10 @@ public class Player : ABaseObject, IRestoreable
 	void OnCollisionEnter(Collision _collision) {
 		if (lastCollisionSound < Time.realtimeSinceStartup){
 			if(_collision.gameObject.layer == LayersDefined.COLLISION){
-				float vol_ = collisionVolumeMultiplier;
 					GameObjectExtension.PlaySound(gameObject
 						,collisionSounds[Random.Range(0, collisionSounds.Length)]
 						, false
-						, vol_);
+						, collisionVolumeMultiplier);
 				lastCollisionSound = Time.realtimeSinceStartup + 0.5f;
 			}
 		}

@@ -43,8 +43,8 @@ public class FullAudioActivator : Activator
 		boxColors[5] = new Color(0f, 0.88f, 0.96f, 0.5f);
 		boxColors[6] = new Color(1, 0, 0, 0.5f);
 		
-		Player player = GameObject.FindObjectOfType<Player>() as Player;
-		meshRenderers = player.gameObject.GetComponentsInChildren<MeshRenderer>() as MeshRenderer[];
+		Player player = GameObject.FindObjectOfType<Player>();
+		meshRenderers = player.gameObject.GetComponentsInChildren<MeshRenderer>();
 		
 		foreach (var item in meshRenderers)
 		{
