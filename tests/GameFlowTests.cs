@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 18: the game flow, run from the start (the example's scenes and commands).
+// The game flow, run from the start (the example's scenes and commands).
 public class GameFlowTests : GameTest
 {
 	// Returns what the action printed.

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 24 and 25: moving things and physics objects.
+// Moving things and physics objects.
 public class MovingPhysicsTests : LevelTest
 {
 	[Fact]

@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 26 to 35: light, pendulums, levers, clock, wheels, scale, tune, birds, enemy, tutorial.
+// Light, pendulums, levers, clock, wheels, scale, tune, birds, enemy, tutorial.
 public class PuzzleTests : LevelTest
 {
 	// An instance of a script's private serializable class, with its fields set.

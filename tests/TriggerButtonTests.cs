@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 22 and 23: trigger volumes and buttons.
+// Trigger volumes and buttons.
 public class TriggerButtonTests : LevelTest
 {
 	static ActivatorsTriggerVolume Zone(string name, ActivatorAction action, params Activator[] activators)

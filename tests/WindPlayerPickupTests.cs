@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 19 to 21: the wind, the player, the pickups.
+// The wind, the player, the pickups.
 public class WindPlayerPickupTests : LevelTest
 {
 	const int PickableLayer = Scenes.PickableLayer;
